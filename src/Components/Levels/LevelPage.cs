@@ -1,0 +1,66 @@
+using System;
+using UnityEngine;
+
+namespace Components.Levels
+{
+    /// <summary>
+    /// Lays out level buttons in a grid of rows going down, numbered from startLevel onward.
+    /// </summary>
+    public class LevelPage : MonoBehaviour
+    {
+        public Int32 startLevel;
+        public Int32 numLevels;
+        public Int32 numLevelsPerRow;
+        public Vector2 levelSize;
+        public float startX;
+        public Vector2 offset;
+        public GameObject levelPrefab;
+
+        public void OnEnable()
+        {
+            // Buttons are generated on every enable without clearing old ones, so re-enabling the
+            // page adds a second set.
+            GenerateLevels();
+        }
+
+        private void GenerateLevels()
+        {
+            // Integer division drops a partial row, e.g. 10 levels with 4 per row gives 2 rows, so
+            // only 8 buttons are created.
+            var numRows = numLevels / numLevelsPerRow;
+
+            var localX = 0.0f;
+            var localY = 0.0f;
+            var levelNumber = startLevel;
+
+            for (var row = 0; row < numRows; row++)
+            {
+                localX = startX;
+                for (var column = 0; column < numLevelsPerRow; column++)
+                {
+                    var levelObject = (GameObject) Instantiate(levelPrefab);
+                    levelObject.transform.parent = gameObject.transform;
+                    levelObject.transform.localPosition = new Vector3(localX, -localY, 1.0f);
+                    var level = levelObject.GetComponent<LevelButton>();
+
+                    // levelNumber is set after Instantiate, which works only because LevelButton
+                    // reads it in Start, and Start runs later.
+                    level.levelNumber = levelNumber++;
+
+                    localX += levelSize.x + offset.x;
+                }
+                localY += levelSize.y + offset.y;
+            }
+        }
+
+        public void Paid()
+        {
+            LevelButton[] levelButtons = GetComponentsInChildren<LevelButton>();
+
+            foreach (LevelButton l in levelButtons)
+            {
+                l.Paid();
+            }
+        }
+    }
+}
