@@ -1,4 +1,3 @@
-using Common.Level;
 using Components;
 using Managers;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Common.Level;
 using Components;
 using Controllers;
 using Managers;

@@ -1,0 +1,9 @@
+namespace Components
+{
+    public enum LevelStarState
+    {
+        Locked,
+        NotGained,
+        Gained
+    }
+}
