@@ -86,6 +86,9 @@ namespace Managers
 
         public void ResetLevel()
         {
+            // The level scene does not report itself, so a replay from the summary would keep
+            // Summary as the current scene and the finished level could not open it again.
+            CurrentScene = Scene.Level;
             Application.LoadLevel((int)Scene.Level);
         }
 
