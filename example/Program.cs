@@ -51,6 +51,10 @@ namespace Example
                     Engine.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                     return;
                 case "show":
+                    if (words.Length > 1 && Engine.Find(words[1]) == null)
+                    {
+                        throw new ArgumentException("no object " + words[1]);
+                    }
                     Show(words.Length > 1 ? Engine.Find(words[1]) : null);
                     return;
                 case "click":
@@ -97,13 +101,12 @@ namespace Example
 
         private static void Print(GameObject o, int depth, bool onScreen)
         {
-            var camera = Camera.main;
             // The tweens' hidden object is not part of the screen.
-            if (!o.activeInHierarchy || o.name.StartsWith("~") || (onScreen && camera != null && Math.Abs(o.transform.position.x - camera.transform.position.x) > 3.7f))
+            if (!o.activeInHierarchy || o.name.StartsWith("~") || (onScreen && !Host.OnScreen(o)))
             {
                 return;
             }
-            var children = Children(o);
+            var children = Children(o).Where(c => !onScreen || Host.OnScreen(c)).ToList();
             var inline = children.Where(c => Children(c).All(g => Children(g).Count == 0)).ToList();
             Console.WriteLine(new string(' ', 2 * depth) + Describe(o) + List(inline));
             foreach (var child in children.Except(inline))
@@ -150,7 +153,7 @@ namespace Example
 
         public static void ClickLevel(int number)
         {
-            var button = Engine.Roots.SelectMany(o => o.GetComponentsInChildren<LevelButton>()).FirstOrDefault(b => b.levelNumber == number);
+            var button = Engine.Roots.SelectMany(o => o.GetComponentsInChildren<LevelButton>()).FirstOrDefault(b => b.levelNumber == number && OnScreen(b.gameObject));
             if (button == null)
             {
                 throw new ArgumentException("no button for level " + number);
@@ -199,9 +202,18 @@ namespace Example
             Engine.RunFrame();
         }
 
+        /// <summary>
+        /// Inside the camera's view: a message box that waits to the side is not.
+        /// </summary>
+        public static bool OnScreen(GameObject o)
+        {
+            var camera = Camera.main;
+            return camera == null || Math.Abs(o.transform.position.x - camera.transform.position.x) <= 3.7f;
+        }
+
         private static T Active<T>(string name) where T : Component
         {
-            return Engine.Roots.SelectMany(r => r.GetComponentsInChildren<T>()).FirstOrDefault(c => c.gameObject.name == name);
+            return Engine.Roots.SelectMany(r => r.GetComponentsInChildren<T>()).FirstOrDefault(c => c.gameObject.name == name && OnScreen(c.gameObject));
         }
     }
 }

@@ -42,8 +42,9 @@ public class AndroidInAppPurchaseManager : EventDispatcher
 
     public void purchase(string sku)
     {
-        Debug.Log("[AndroidNative] purchase " + sku);
-        dispatch("on_product_purchased", Answer(inventory.Paid.Contains(sku), sku));
+        var paid = inventory.Paid.Contains(sku);
+        Debug.Log("[AndroidNative] purchase " + sku + (paid ? ": paid" : ": unpaid"));
+        dispatch("on_product_purchased", Answer(paid, sku));
     }
 
     // Consuming a paid product succeeds and makes it unpaid again; an unpaid one fails.

@@ -54,6 +54,7 @@ public class AN_PlusButton
 
     public AN_PlusButton(string url, AN_PlusBtnSize size, AN_PlusBtnAnnotation annotation)
     {
+        Last = this;
         Debug.Log("[AndroidNative] plus button " + url);
     }
 
@@ -67,7 +68,9 @@ public class AN_PlusButton
         Debug.Log("[AndroidNative] hide plus button");
     }
 
-    // For the host and the tests.
+    // For the host and the tests: the button made last, and a tap on it.
+    public static AN_PlusButton Last { get; private set; }
+
     public void Click()
     {
         ButtonClicked?.Invoke();

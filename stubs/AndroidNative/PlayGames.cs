@@ -1,5 +1,6 @@
 // Stand-in for the Android native plugin's Play Games: connect answers not signed in; achievements only print.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public enum GPConnectionState
@@ -28,6 +29,12 @@ public class GooglePlayConnection
     public static Action<GooglePlayConnectionResult> ActionConnectionResultReceived = delegate { };
     public static GPConnectionState state = GPConnectionState.STATE_UNCONFIGURED;
 
+    static GooglePlayConnection()
+    {
+        // A fresh engine for the next test starts signed out again.
+        Engine.Cleared += () => state = GPConnectionState.STATE_UNCONFIGURED;
+    }
+
     public void connect()
     {
         Debug.Log("[AndroidNative] play games connect: not signed in");
@@ -41,23 +48,32 @@ public class GooglePlayManager
     // Never raised here: with no sign-in no achievement reply comes.
     public static Action<GP_GamesResult> ActionAchievementUpdated = delegate { };
 
+    // For the host and the tests: every request, as it was printed.
+    public readonly List<string> Requests = new List<string>();
+
+    private void Request(string text)
+    {
+        Requests.Add(text);
+        Debug.Log("[AndroidNative] " + text);
+    }
+
     public void UnlockAchievementById(string id)
     {
-        Debug.Log("[AndroidNative] unlock achievement " + id);
+        Request("unlock achievement " + id);
     }
 
     public void RevealAchievementById(string id)
     {
-        Debug.Log("[AndroidNative] reveal achievement " + id);
+        Request("reveal achievement " + id);
     }
 
     public void IncrementAchievementById(string id, int steps)
     {
-        Debug.Log("[AndroidNative] increment achievement " + id + " by " + steps);
+        Request("increment achievement " + id + " by " + steps);
     }
 
     public void ShowAchievementsUI()
     {
-        Debug.Log("[AndroidNative] show achievements");
+        Request("show achievements");
     }
 }

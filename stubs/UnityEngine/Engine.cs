@@ -94,6 +94,8 @@ namespace UnityEngine
             Errors.Clear();
             Time.Reset();
             Input.Clear();
+            Screen.width = 720;
+            Screen.height = 1280;
             PlayerPrefs.Open(null);
             Physics2D.Clear();
             Cleared?.Invoke();
