@@ -216,7 +216,9 @@ namespace Tests
 
             Do("key Escape");
             Assert.False(Named<GameActionBox>("pauseBox").IsHidden);
-            Do("key Escape", "click pause", "click levels");
+            Do("key Escape");
+            Assert.True(Named<GameActionBox>("pauseBox").IsHidden);
+            Do("focus", "click levels");
             Assert.Equal(Scene.Levels, Scene);
         }
 

@@ -32,7 +32,12 @@ public class GooglePlayConnection
     static GooglePlayConnection()
     {
         // A fresh engine for the next test starts signed out again.
-        Engine.Cleared += () => state = GPConnectionState.STATE_UNCONFIGURED;
+        Engine.Cleared += () =>
+        {
+            state = GPConnectionState.STATE_UNCONFIGURED;
+            ActionConnectionResultReceived = delegate { };
+            GooglePlayManager.ActionAchievementUpdated = delegate { };
+        };
     }
 
     public void connect()
@@ -45,7 +50,8 @@ public class GooglePlayConnection
 
 public class GooglePlayManager
 {
-    // Never raised here: with no sign-in no achievement reply comes.
+    // Never raised here: with no sign-in no achievement reply comes. Its listeners go with the
+    // engine's reset, with GooglePlayConnection's.
     public static Action<GP_GamesResult> ActionAchievementUpdated = delegate { };
 
     // For the host and the tests: every request, as it was printed.

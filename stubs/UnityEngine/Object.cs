@@ -9,7 +9,14 @@ namespace UnityEngine
     {
         internal bool _destroyed;
 
-        public string name { get; set; }
+        private string _name;
+
+        // A component goes by its game object's name.
+        public string name
+        {
+            get { return this is Component c && c.gameObject != null ? c.gameObject.name : _name; }
+            set { _name = value; }
+        }
 
         public static bool operator ==(Object a, Object b)
         {
