@@ -67,6 +67,7 @@ namespace Tests
             foreach (var command in commands)
             {
                 Program.Run(command.Split(' '));
+                Assert.Empty(Engine.Errors);
             }
         }
 

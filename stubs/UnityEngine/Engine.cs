@@ -125,6 +125,7 @@ namespace UnityEngine
                     Wake(o, false);
                 }
             }
+            Debug.Log("[Engine] - Scene " + index + " loaded");
             if (index > 0)
             {
                 Broadcast("OnLevelWasLoaded", index);

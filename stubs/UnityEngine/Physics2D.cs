@@ -147,10 +147,10 @@ namespace UnityEngine
         internal static void Simulate(float step)
         {
             var colliders = Colliders();
-            foreach (var body in colliders.Select(c => c.gameObject.GetComponent<Rigidbody2D>()).Where(b => b != null && !b.isKinematic).Distinct().ToList())
+            foreach (var body in Engine.Roots.SelectMany(o => o.GetComponentsInChildren<Rigidbody2D>()).Where(b => !b.isKinematic))
             {
                 var velocity = body.velocity;
-                if (velocity == Vector2.zero || !body.gameObject.activeInHierarchy)
+                if (velocity == Vector2.zero)
                 {
                     continue;
                 }
