@@ -23,8 +23,7 @@ public class AndroidAdMobController : EventDispatcher
     {
         Debug.Log("[AndroidNative] create banner " + anchor + " " + size);
         BannersCreated++;
-        LastBanner = new GoogleMobileAdBanner();
-        return LastBanner;
+        return new GoogleMobileAdBanner();
     }
 
     public void LoadInterstitialAd()
@@ -48,7 +47,6 @@ public class AndroidAdMobController : EventDispatcher
     // For the host and the tests.
     public int InterstitialsShown { get; private set; }
     public int BannersCreated { get; private set; }
-    public GoogleMobileAdBanner LastBanner { get; private set; }
 }
 
 public class GoogleMobileAdBanner : EventDispatcher

@@ -62,13 +62,7 @@ namespace UnityEngine
     {
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
-            this.width = width;
-            this.height = height;
         }
-
-        public int width { get; }
-
-        public int height { get; }
 
         public void ReadPixels(Rect source, int destX, int destY)
         {

@@ -117,11 +117,8 @@ namespace UnityEngine
 
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Min(float a, float b) { return Math.Min(a, b); }
-        public static float Max(float a, float b) { return Math.Max(a, b); }
         public static float Round(float f) { return (float)Math.Round(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
-        public static float Clamp01(float f) { return Math.Clamp(f, 0, 1); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
     }
 
     public static class Random

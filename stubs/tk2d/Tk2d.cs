@@ -70,7 +70,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
     public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
     private float _time;
 
-    public bool Playing { get; private set; }
+    private bool Playing { get; set; }
 
     public void Play()
     {
