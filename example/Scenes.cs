@@ -128,9 +128,7 @@ namespace Example
             menu.googleButton = Button("google", menu.transform);
             menu.twitterButton = Button("twitter", menu.transform);
             menu.googleplayButton = Button("googleplay", menu.transform);
-            menu.quitMessageBox = Box<MessageBox>("quitBox", menu.transform);
-            menu.quitMessageBox.acceptButton = Button("accept", menu.quitMessageBox.transform);
-            menu.quitMessageBox.cancelButton = Button("cancel", menu.quitMessageBox.transform);
+            menu.quitMessageBox = Confirm("quitBox", menu.transform);
         }
 
         private static void BuildOptions()
@@ -143,9 +141,7 @@ namespace Example
             options.soundButton = Add<tk2dUIToggleButton>("sound", options.transform);
             options.tutorialButton = Button("tutorial", options.transform);
             options.restorePurchases = Button("restorePurchases", options.transform);
-            options.resetMessageBox = Box<MessageBox>("resetBox", options.transform);
-            options.resetMessageBox.acceptButton = Button("accept", options.resetMessageBox.transform);
-            options.resetMessageBox.cancelButton = Button("cancel", options.resetMessageBox.transform);
+            options.resetMessageBox = Confirm("resetBox", options.transform);
         }
 
         private static void BuildLevels()
@@ -307,6 +303,14 @@ namespace Example
         private static T Box<T>(string name, Transform parent) where T : Component
         {
             return Add<T>(name, parent, 14);
+        }
+
+        private static MessageBox Confirm(string name, Transform parent)
+        {
+            var box = Box<MessageBox>(name, parent);
+            box.acceptButton = Button("accept", box.transform);
+            box.cancelButton = Button("cancel", box.transform);
+            return box;
         }
 
         private static tk2dUIItem Button(string name, Transform parent)
