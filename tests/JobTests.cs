@@ -282,6 +282,11 @@ namespace Tests
             Do("click resume");
             Assert.True(hand.GetBool("Step2"));
 
+            Do("click pause", "click reset", "wait 3");
+            Assert.NotNull(Find<TutorialSceneController>());
+            Do("swipe 7 8 left");
+            Assert.True(Named<Animator>("hand").GetBool("Step2"));
+
             Do("click pause", "click levels");
             Assert.Equal(Scene.Levels, Scene);
             Assert.False(Game.ProfileManager.FirstTime);

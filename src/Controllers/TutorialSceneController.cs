@@ -441,7 +441,7 @@ namespace Controllers
             SoundManager.UnPause();
             SoundManager.StopMusicImmediately();
 
-            BlockMonsters.Instance.SceneManager.ResetLevel();
+            BlockMonsters.Instance.SceneManager.ShowScene(SceneManager.Scene.Tutorial);
         }
 
         private void OnLevelsClick()
