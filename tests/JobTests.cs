@@ -146,15 +146,19 @@ namespace Tests
             var area = Find<PageableScrollArea>();
             var dots = Find<Pages>().dots;
 
-            Do("drag -300");
-            Assert.Equal(1, area.page);
+            Do("drag -40");
             Assert.True(dots[1].active.activeSelf && !dots[0].active.activeSelf);
+            Do("drag -40", "drag -40");
+            Assert.Equal(3, area.page);
+            Assert.True(dots[3].active.activeSelf && !dots[2].active.activeSelf);
+            Do("drag 40", "drag 40", "drag 40");
+            Assert.True(dots[0].active.activeSelf && !dots[1].active.activeSelf);
             Do("key RightArrow", "key RightArrow");
-            Assert.True(dots[3].active.activeSelf);
+            Assert.True(dots[2].active.activeSelf);
             Do("key Escape");
-            Assert.Equal(3, Game.ProfileManager.CurrentPage);
+            Assert.Equal(2, Game.ProfileManager.CurrentPage);
             Do("click play");
-            Assert.Equal(3, Find<PageableScrollArea>().page);
+            Assert.Equal(2, Find<PageableScrollArea>().page);
         }
 
         [Fact]

@@ -106,7 +106,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheFirstPageIsFreeAndTheOtherLevelsFollowTheSecondPageBought()
+        public void TheFirstPageIsFreeAndEachBoughtPageCountsForItsOwnLevelsAfterARestart()
         {
             Boot();
             var store = Game.StoreManager;
@@ -114,13 +114,16 @@ namespace Tests
             Assert.True(store.IsLevelBought(levels[24]));
             Assert.False(store.IsLevelBought(levels[25]));
             store.BoughtPage(1);
+            Assert.True(store.IsLevelBought(levels[25]) && store.IsLevelBought(levels[49]));
+            Assert.False(store.IsLevelBought(levels[50]) || store.IsLevelBought(levels[99]));
+            store.BoughtPage(2);
             store.Save();
-            Assert.True(store.IsLevelBought(levels[25]) && store.IsLevelBought(levels[99]));
 
             var again = new StoreManager();
             again.Initialize();
-            Assert.True(again.IsPageBought(1));
-            Assert.False(again.IsPageBought(2));
+            Assert.True(again.IsPageBought(1) && again.IsPageBought(2));
+            Assert.True(again.IsLevelBought(levels[50]) && again.IsLevelBought(levels[74]));
+            Assert.False(again.IsLevelBought(levels[75]));
         }
 
         [Fact]
@@ -298,14 +301,14 @@ namespace Tests
             var area = Find<PageableScrollArea>();
             Do("drag 30");
             Assert.Equal((0, 0f), (area.page, area.transform.position.x));
-            Do("drag -30");
-            Assert.Equal((1, -5f), (area.page, area.transform.position.x));
+            Do("drag -300");
+            Assert.Equal((3, -15f), (area.page, area.transform.position.x));
             Do("drag 30");
-            Assert.Equal(0, area.page);
+            Assert.Equal(2, area.page);
 
             var pages = Find<Pages>();
             pages.SetPage(7);
-            Assert.True(pages.dots[0].active.activeSelf);
+            Assert.True(pages.dots[2].active.activeSelf);
         }
 
         [Fact]

@@ -86,7 +86,7 @@ namespace Managers
 				return BoughtLevels[0];
 			}
 
-			return BoughtLevels[1];
+			return BoughtLevels[(level.Number - 1) / 25];
 		}
 
 		public bool IsPageBought(int page)

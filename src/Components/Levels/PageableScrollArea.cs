@@ -80,7 +80,7 @@ namespace Components.Levels
 
                 if (transform.position.x < -15)
                 {
-                    MoveToPage(1);
+                    MoveToPage(maxPage);
                 }
 
                 // x divided by -5 is the fractional page, e.g. x -7 gives 1.4. A leftward finger
@@ -100,16 +100,15 @@ namespace Components.Levels
                         return;
                 }
 
-                // The snap target is hard-clamped to pages 0 and 1, regardless of minPage and
-                // maxPage.
+                // The snap target is clamped to pages 0 and maxPage.
                 if (i < 0)
                 {
                     i = 0;
                 }
 
-                if (i > 1)
+                if (i > maxPage)
                 {
-                    i = 1;
+                    i = maxPage;
                 }
 
                 MoveToPage((int) i);
