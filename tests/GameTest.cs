@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Example;
@@ -101,6 +102,23 @@ namespace Tests
             piece.transform.parent = Engine.Find("board").transform;
             piece.transform.localPosition = new Vector3(column * Scenes.Cell, row * Scenes.Cell);
             return piece;
+        }
+
+        /// <summary>
+        /// Runs the action in a culture that writes a decimal comma, as a device may be set to.
+        /// </summary>
+        protected static void InCommaCulture(Action action)
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("pl-PL");
+            try
+            {
+                action();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         protected static string Output(Action action)

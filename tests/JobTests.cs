@@ -187,7 +187,7 @@ namespace Tests
         [Fact]
         public void PlayingALevelToTheEndKeepsTheResultAndOpensTheSummary()
         {
-            Play();
+            InCommaCulture(() => Play());
             Assert.Equal("1", Text("count"));
             Do("swipe 4 2 up");
 
@@ -264,8 +264,11 @@ namespace Tests
         [Fact]
         public void TutorialCountsOnlyTheScriptedSwipesThenOpensTheLevelList()
         {
-            Boot();
-            Do("click play", "wait 3", "swipe 4 2 up");
+            InCommaCulture(() =>
+            {
+                Boot();
+                Do("click play", "wait 3", "swipe 4 2 up");
+            });
             Assert.Equal("3", Text("count"));
 
             Do("swipe 7 8 left", "swipe 4 2 up", "swipe 4 8 right", "swipe 4 2 up", "swipe 4 7 right", "swipe 7 8 left");

@@ -5,6 +5,7 @@ using Managers;
 using Common;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using SceneManager = Managers.SceneManager;
@@ -178,7 +179,7 @@ namespace Controllers
 		    // An unknown type number gives an empty name, and the prefab load and Instantiate then
 		    // depend on that result.
 		    var name = GetElementName(number);
-			var position = new Vector2(float.Parse(data[1]), float.Parse(data[2]));
+			var position = new Vector2(float.Parse(data[1], CultureInfo.InvariantCulture), float.Parse(data[2], CultureInfo.InvariantCulture));
 
 		    var prefab = Resources.Load<GameObject>(name);
             var gameObject = (GameObject)Instantiate(prefab);

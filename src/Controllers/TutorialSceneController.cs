@@ -4,6 +4,7 @@ using Effects;
 using Managers;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace Controllers
@@ -163,9 +164,8 @@ namespace Controllers
             // Element line: "id;x;y". For example "9;1.2;0.6" places a Star at local (1.2, 0.6).
             string[] data = line.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             var element = GetElementName(Int32.Parse(data[0]));
-            // float.Parse follows the current culture, so on a comma-decimal locale "1.2" is not
-            // read as one point two.
-            var position = new Vector2(float.Parse(data[1]), float.Parse(data[2]));
+            // The files use a decimal point whatever the device's culture.
+            var position = new Vector2(float.Parse(data[1], CultureInfo.InvariantCulture), float.Parse(data[2], CultureInfo.InvariantCulture));
             // An id that GetElementName does not map gives an empty path, and the load and
             // Instantiate that follow then fail.
             GameObject prefab = Resources.Load<GameObject>(element);
