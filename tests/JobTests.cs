@@ -271,7 +271,9 @@ namespace Tests
             });
             Assert.Equal("3", Text("count"));
 
-            Do("swipe 7 8 left", "swipe 4 2 up", "swipe 4 8 right", "swipe 4 2 up", "swipe 4 7 right", "swipe 7 8 left");
+            Example.Host.Swipe(7, 8, "left");
+            Example.Host.Swipe(4, 2, "up");
+            Do("wait 1", "swipe 4 2 up", "swipe 4 8 right", "swipe 4 2 up", "swipe 4 7 right", "swipe 7 8 left");
             Assert.Equal(Scene.Levels, Scene);
             Assert.False(Game.ProfileManager.FirstTime);
         }

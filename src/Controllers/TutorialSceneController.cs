@@ -576,10 +576,6 @@ namespace Controllers
                 (swipeGesture.Direction == Direction.Left && x >= 5 && y == 8 && step == 6) 
             )
             {
-                // step advances before the checks below, so an accepted swipe that is then
-                // rejected still moves the tutorial on.
-                step++;
-
                 SoundManager.PlaySFX("Whoosh");
 
                 if (IsMonsterMoving || CurrentLevelState != LevelState.Play || swipeGesture == null || swipeGesture.GameObject == null)
@@ -595,8 +591,7 @@ namespace Controllers
                 }
                 else
                 {
-                    // With no monsters left, the swipe returns before the hand is updated for the
-                    // new step.
+                    // With no monsters left, the swipe returns before the step advances.
                     if (!MonsterManager.HasMonsters)
                     {
                         return;
@@ -604,6 +599,9 @@ namespace Controllers
 
                     MonsterManager.Spawn(swipeGesture);
                 }
+
+                // The step advances only once the swipe has moved or spawned a monster.
+                step++;
 
                 if (step == 2)
                 {
