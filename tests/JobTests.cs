@@ -83,7 +83,12 @@ namespace Tests
         public void OptionsToggleSoundAndResetTheProfileOnlyWhenAccepted()
         {
             Boot();
-            Do("click options", "toggle music", "toggle sound");
+            Do("click options");
+            var options = Find<OptionsSceneController>();
+            options.enabled = false;
+            options.enabled = true;
+            Do("toggle music");
+            Assert.Single(Output(() => Do("toggle sound")).Split('\n'), l => l.StartsWith("SoundManager.MuteSFX"));
             Assert.False(Game.ProfileManager.IsMusicOn || Game.ProfileManager.IsSoundOn);
             Assert.True(SoundManager.IsMusicMuted && SoundManager.IsSFXMuted);
             Assert.False(Shown("restorePurchases"));
@@ -107,7 +112,12 @@ namespace Tests
         public void StoreGrantsOnlyWhatBillingReportsPaid()
         {
             Boot();
-            Do("click store", "click coins10000", "click coins50000", "click coins100000", "click removeAds");
+            Do("click store");
+            var store = Find<StoreSceneController>();
+            store.enabled = false;
+            store.enabled = true;
+            Assert.Single(Output(() => Do("click coins10000")).Split('\n'), l => l.StartsWith("[AndroidNative] purchase"));
+            Do("click coins50000", "click coins100000", "click removeAds");
             Assert.Equal(2000, Game.CoinsManager.TotalCoins);
             Assert.False(Game.AdsManager.AdsRemoved);
 
@@ -133,6 +143,10 @@ namespace Tests
             Assert.True(buttons[26].paid.activeSelf && !buttons[2].paid.activeSelf);
             Assert.Equal("1", buttons[1].numberText.text);
 
+            var page = Find<LevelPage>().gameObject;
+            page.SetActive(false);
+            page.SetActive(true);
+            Assert.Equal(25, page.GetComponentsInChildren<LevelButton>().Length);
             Do("level 2");
             Assert.Null(Find<LevelSceneController>());
             Do("level 1");
@@ -206,7 +220,7 @@ namespace Tests
         [Fact]
         public void PauseHidesTheBoardAndStopsTheTimerUntilResumed()
         {
-            Play();
+            InCommaCulture(() => Play());
             var timer = Find<Timer>();
 
             Do("click pause");
@@ -259,6 +273,14 @@ namespace Tests
             Do("wait 5", "click resetTime");
             Assert.Equal(5, Game.CoinsManager.TotalCoins);
             Assert.True(timer.PercentLeft < 0.9f);
+
+            var level = Find<LevelSceneController>();
+            level.enabled = false;
+            level.enabled = true;
+            GooglePlayConnection.state = GPConnectionState.STATE_CONNECTED;
+            Game.CoinsManager.UpdateCoins(2000);
+            Do("click resetTime");
+            Assert.Single(PlayGamesRequests, r => r.Contains("HEART_OF_STEEL"));
         }
 
         [Fact]

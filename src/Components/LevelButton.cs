@@ -60,9 +60,12 @@ namespace Components
                     Unlock(_level.Stars);
                 }
             }
+        }
 
-            // The click is wired in Start but removed in OnDisable, so a button that is disabled
-            // and then re-enabled no longer responds.
+        public void OnEnable()
+        {
+            // The click is wired on every enable and removed in OnDisable, so a button that is
+            // disabled and then re-enabled still responds.
             tk2dUIItem uiItem = GetComponent<tk2dUIItem>();
             uiItem.OnClick += OnClick;
         }

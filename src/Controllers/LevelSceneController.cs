@@ -271,6 +271,11 @@ namespace Controllers
             setup.TimesUpMessageBox.OnLevelsClick -= OnLevelsClick;
 
             setup.PauseButton.OnClick -= OnPauseClick;
+
+            if (setup.resetTimeButton != null)
+            {
+                setup.resetTimeButton.OnClick -= OnResetTimeButtonClick;
+            }
         }
 
 

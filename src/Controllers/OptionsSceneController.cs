@@ -86,6 +86,18 @@ namespace Controllers
 				this.resetMessageBox.OnAcceptClick -= this.OnResetProfileAcceptClick;
 				this.resetMessageBox.OnCancelClick -= this.OnResetProfileCancelClick;
 			}
+			if (this.musicButton != null)
+			{
+				this.musicButton.OnToggle -= this.OnMusicButtonToggle;
+			}
+			if (this.soundButton != null)
+			{
+				this.soundButton.OnToggle -= this.OnSoundButtonToggle;
+			}
+			if (this.tutorialButton != null)
+			{
+				this.tutorialButton.OnClick -= this.OnTutorialButtonClick;
+			}
 		}
 
 		public void Update()

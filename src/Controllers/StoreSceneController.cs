@@ -42,6 +42,27 @@ namespace Controllers
 			}
 		}
 
+		public override void OnDisable()
+		{
+			base.OnDisable();
+			if (this.setup.buyCoins10000 != null)
+			{
+				this.setup.buyCoins10000.OnClick -= this.OnBuy10000CoinsClick;
+			}
+			if (this.setup.buyCoins50000 != null)
+			{
+				this.setup.buyCoins50000.OnClick -= this.OnBuy50000CoinsClick;
+			}
+			if (this.setup.buyCoins100000 != null)
+			{
+				this.setup.buyCoins100000.OnClick -= this.OnBuy100000Click;
+			}
+			if (this.setup.buyRemoveAds != null)
+			{
+				this.setup.buyRemoveAds.OnClick -= this.OnBuyRemoveAdsClick;
+			}
+		}
+
 		/// <summary>
 		/// Back goes to the previous scene through SceneManager.GoBack.
 		/// </summary>

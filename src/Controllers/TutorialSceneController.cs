@@ -269,6 +269,11 @@ namespace Controllers
             setup.TimesUpMessageBox.OnLevelsClick -= OnLevelsClick;
 
             setup.PauseButton.OnClick -= OnPauseClick;
+
+            if (setup.resetTimeButton != null)
+            {
+                setup.resetTimeButton.OnClick -= OnResetTimeButtonClick;
+            }
         }
         
         public void Update()

@@ -18,9 +18,11 @@ namespace Components.Levels
 
         public void OnEnable()
         {
-            // Buttons are generated on every enable without clearing old ones, so re-enabling the
-            // page adds a second set.
-            GenerateLevels();
+            // Buttons are generated on the first enable only, so re-enabling the page keeps its set.
+            if (GetComponentInChildren<LevelButton>() == null)
+            {
+                GenerateLevels();
+            }
         }
 
         private void GenerateLevels()
