@@ -203,8 +203,10 @@ namespace Tests
             {
                 Swipe(cell, cell + step);
             }
+            Swipe(new Vector3(0.15f, 7.95f), new Vector3(0.75f, 7.45f));
+            Swipe(new Vector3(4.5f, 0.15f), new Vector3(4, 0.75f));
             Swipe(new Vector3(-3, -3), new Vector3(-3, -2));
-            Assert.Equal(new[] { Direction.Up, Direction.Down, Direction.Left, Direction.Right }, seen);
+            Assert.Equal(new[] { Direction.Up, Direction.Down, Direction.Left, Direction.Right, Direction.Right, Direction.Up }, seen);
         }
 
         [Fact]

@@ -76,8 +76,8 @@ namespace Managers
                     }
                     var endPos = new Vector2(t.position.x, t.position.y);
                     // Compares the distances of the two points from the screen origin, not the
-                    // swipe length, so the sign means moving away from or toward the bottom-left
-                    // corner.
+                    // swipe length; the direction itself comes from the sign of the larger axis
+                    // change.
                     var magnitude = endPos.magnitude - _beganMouseScreenPosition.magnitude;
                     // A release at the same distance from the origin counts as no swipe.
                     if (Math.Abs(magnitude) == 0)
@@ -87,26 +87,25 @@ namespace Managers
                     var dir = Direction.Up;
                     if (magnitude > 0)
                     {
-                        // The larger axis change picks horizontal or vertical; moving away from
-                        // the origin maps to Right or Up.
+                        // The larger axis change picks horizontal or vertical, and its sign the way.
                         if (Mathf.Abs(endPos.x - _beganMouseScreenPosition.x) > Mathf.Abs(endPos.y - _beganMouseScreenPosition.y))
                         {
-                            dir = Direction.Right;
+                            dir = endPos.x < _beganMouseScreenPosition.x ? Direction.Left : Direction.Right;
                         }
                         else
                         {
-                            dir = Direction.Up;
+                            dir = endPos.y < _beganMouseScreenPosition.y ? Direction.Down : Direction.Up;
                         }
                     }
                     else
                     {
                         if (Mathf.Abs(endPos.x - _beganMouseScreenPosition.x) > Mathf.Abs(endPos.y - _beganMouseScreenPosition.y))
                         {
-                            dir = Direction.Left;
+                            dir = endPos.x < _beganMouseScreenPosition.x ? Direction.Left : Direction.Right;
                         }
                         else
                         {
-                            dir = Direction.Down;
+                            dir = endPos.y < _beganMouseScreenPosition.y ? Direction.Down : Direction.Up;
                         }
                     }
 
@@ -172,9 +171,7 @@ namespace Managers
                 var dir = Direction.Up;
                 if (magnitude > 0)
                 {
-                    // On the mouse path the real sign of the axis change decides the direction
-                    // when moving away from the origin; the other branch still maps only to Left
-                    // or Down.
+                    // The real sign of the axis change decides the direction, in both branches.
                     if (Mathf.Abs(endPos.x - _beganMouseScreenPosition.x) > Mathf.Abs(endPos.y - _beganMouseScreenPosition.y))
                     {
                         if (_beganMouseScreenPosition.x > endPos.x)
@@ -203,11 +200,11 @@ namespace Managers
                 {
                     if (Mathf.Abs(endPos.x - _beganMouseScreenPosition.x) > Mathf.Abs(endPos.y - _beganMouseScreenPosition.y))
                     {
-                        dir = Direction.Left;
+                        dir = endPos.x < _beganMouseScreenPosition.x ? Direction.Left : Direction.Right;
                     }
                     else
                     {
-                        dir = Direction.Down;
+                        dir = endPos.y < _beganMouseScreenPosition.y ? Direction.Down : Direction.Up;
                     }
                 }
 
