@@ -220,6 +220,10 @@ namespace Tests
             Assert.Null(Find<Monster>());
             Assert.Equal("1", Text("count"));
             Assert.Equal(2, Find<LevelSceneController>().moves);
+
+            Engine.Find("board").transform.position = new Vector3(Scenes.Cell, 0);
+            Do("swipe 5 2 up");
+            Assert.Null(Find<Monster>());
         }
 
         [Fact]

@@ -69,8 +69,8 @@ namespace Managers
                     // Starts one cell below row 0 and moves up; column range 0..8 gives 9 columns.
                     spawnPosition = new Vector3(x * 0.6f, -0.6f, 0);
                     // Looks only at layer mask 256 within 2 units to find what is at the entry
-                    // cell.
-                    var raycast = Physics2D.Raycast(spawnPosition, Vector2.up, 2, 256);
+                    // cell; the spawn position is local to the board, the ray is cast in the world.
+                    var raycast = Physics2D.Raycast(_board.transform.position + spawnPosition, Vector2.up, 2, 256);
                     if (raycast.transform != null)
                     {
                         if (raycast.transform.CompareTag("Monster") || raycast.transform.CompareTag("Entity"))
@@ -92,7 +92,7 @@ namespace Managers
                 {
                     // Row 13 is the top row, so the entry is on the top edge.
                     spawnPosition = new Vector3(x * 0.6f, 13 * 0.6f, 0);
-                    var raycast = Physics2D.Raycast(spawnPosition, (Vector2)Vector2.up * -1, 2, 256);
+                    var raycast = Physics2D.Raycast(_board.transform.position + spawnPosition, (Vector2)Vector2.up * -1, 2, 256);
                     if (raycast.transform != null)
                     {
                         if (raycast.transform.CompareTag("Monster") || raycast.transform.CompareTag("Entity"))
@@ -112,7 +112,7 @@ namespace Managers
                 {
                     // Row range 0..13 gives 14 rows; entry is one cell left of column 0.
                     spawnPosition = new Vector3(-0.6f, y * 0.6f, 0);
-                    var raycast = Physics2D.Raycast(spawnPosition, Vector2.right, 2, 256);
+                    var raycast = Physics2D.Raycast(_board.transform.position + spawnPosition, Vector2.right, 2, 256);
                     if (raycast.transform != null)
                     {
                         if (raycast.transform.CompareTag("Monster") || raycast.transform.CompareTag("Entity"))
@@ -132,7 +132,7 @@ namespace Managers
                 {
                     // 5.4 is column 9 (9 * 0.6), one cell right of the last column 8.
                     spawnPosition = new Vector3(5.4f, y * 0.6f, 0);
-                    var raycast = Physics2D.Raycast(spawnPosition, (Vector2)Vector2.right * -1, 2, 256);
+                    var raycast = Physics2D.Raycast(_board.transform.position + spawnPosition, (Vector2)Vector2.right * -1, 2, 256);
                     if (raycast.transform != null)
                     {
                         if (raycast.transform.CompareTag("Monster") || raycast.transform.CompareTag("Entity"))
