@@ -90,8 +90,8 @@ namespace Managers
             {
                 if (x >= 0 && x <= 8)
                 {
-                    // Row 13 is the top row, so the entry is on the top edge.
-                    spawnPosition = new Vector3(x * 0.6f, 13 * 0.6f, 0);
+                    // Row 13 is the top row, so the entry is one cell above it, at row 14.
+                    spawnPosition = new Vector3(x * 0.6f, 14 * 0.6f, 0);
                     var raycast = Physics2D.Raycast(_board.transform.position + spawnPosition, (Vector2)Vector2.up * -1, 2, 256);
                     if (raycast.transform != null)
                     {
