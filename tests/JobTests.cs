@@ -360,6 +360,13 @@ namespace Tests
             Assert.Contains("increment achievement YOUR_ACHIEVEMENT_SHARE_MY_LIFE_ID by 1", PlayGamesRequests);
             Do("key Escape");
             Assert.Equal(Scene.Levels, Scene);
+
+            Game.SceneManager.CurrentLevel.LastResult = new Common.Level.Result();
+            Game.SceneManager.ShowScene(Scene.Summary);
+            Do("wait 3");
+            Assert.True(Shown("levels"));
+            Do("click levels");
+            Assert.Equal(Scene.Levels, Scene);
         }
 
         [Fact]

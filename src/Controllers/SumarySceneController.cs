@@ -148,13 +148,12 @@ namespace Controllers
 
 		public override void OnDisable()
 		{
-			// With 0 stars there is nothing to unsubscribe, because stars[-1] would be out of
-			// range.
-			if (this.result.stars <= 0 && this.setup.stars.Length < 3)
+			// With 0 stars there is no star handler to unsubscribe, because stars[-1] would be out
+			// of range; the buttons are unsubscribed all the same.
+			if (this.result.stars > 0 && this.result.stars <= this.setup.stars.Length)
 			{
-				return;
+				this.setup.stars[this.result.stars - 1].ShowComplete -= this.OnShowStarsComplete;
 			}
-			this.setup.stars[this.result.stars - 1].ShowComplete -= this.OnShowStarsComplete;
 			if (this.setup.resetButton != null)
 			{
 				this.setup.resetButton.gameObject.SetActive(false);
@@ -180,7 +179,12 @@ namespace Controllers
 		{
 			float delay = 0f;
 			// Only the last shown star triggers the finish handler; stars appear 0.5 s apart, so 3
-			// stars are shown at 0, 0.5 and 1.0 s.
+			// stars are shown at 0, 0.5 and 1.0 s. With 0 stars there is none to wait for.
+			if (this.result.stars <= 0)
+			{
+				this.OnShowStarsComplete();
+				return;
+			}
 			this.setup.stars[this.result.stars - 1].ShowComplete += this.OnShowStarsComplete;
 			for (int i = 0; i < this.result.stars; i++)
 			{
