@@ -38,13 +38,13 @@ public static class LeanTweenExtension
                 }, sprite);
                 break;
             case TweenAction.SCALE_Y:
-                ltdescr.setFrom(sprite.scale);
+                ltdescr.setFrom(new Vector3(sprite.scale.y, 0, 0));
                 ltdescr.setOnUpdate((scale, objTk2dSprite) => {
                     ((tk2dSprite)objTk2dSprite).scale = new Vector3(sprite.scale.x, scale, sprite.scale.z);
                 }, sprite);
                 break;
             case TweenAction.SCALE_Z:
-                ltdescr.setFrom(sprite.scale);
+                ltdescr.setFrom(new Vector3(sprite.scale.z, 0, 0));
                 ltdescr.setOnUpdate((scale, objTk2dSprite) => {
                     ((tk2dSprite)objTk2dSprite).scale = new Vector3(sprite.scale.x, sprite.scale.y, scale);
                 }, sprite);

@@ -12,7 +12,7 @@ public static class Strings
 	static Strings()
 	{
 		en.Add("QuitMessage", "Do you really want to quit?");
-		pl.Add("QuiteMessage", "Czy naprawdę chcesz opuścić grę?");
+		pl.Add("QuitMessage", "Czy naprawdę chcesz opuścić grę?");
 
 		// {0} is replaced by the number of coins still needed.
 		en.Add("MissingCoinsMessage", "You are missing {0} coins to unlock the next levels");

@@ -27,9 +27,8 @@ namespace Components.Levels
 
         private void GenerateLevels()
         {
-            // Integer division drops a partial row, e.g. 10 levels with 4 per row gives 2 rows, so
-            // only 8 buttons are created.
-            var numRows = numLevels / numLevelsPerRow;
+            // A partial last row counts, e.g. 10 levels with 4 per row gives 3 rows and 10 buttons.
+            var numRows = (numLevels + numLevelsPerRow - 1) / numLevelsPerRow;
 
             var localX = 0.0f;
             var localY = 0.0f;
@@ -38,7 +37,7 @@ namespace Components.Levels
             for (var row = 0; row < numRows; row++)
             {
                 localX = startX;
-                for (var column = 0; column < numLevelsPerRow; column++)
+                for (var column = 0; column < numLevelsPerRow && levelNumber < startLevel + numLevels; column++)
                 {
                     var levelObject = (GameObject) Instantiate(levelPrefab);
                     levelObject.transform.parent = gameObject.transform;

@@ -153,9 +153,10 @@ namespace Components.Levels
                 page = p;
             }
 
-            // Translate moves by the offset from the current position, so this reaches -5p only
-            // when the area starts at x 0.
-            gameObject.transform.Translate(-(page*5f), 0, 0);
+            // Page p sits at world x -5p, wherever the area is now.
+            var v = gameObject.transform.position;
+            v.x = -(page*5f);
+            gameObject.transform.position = v;
             OnOnMoveToPage(page);
         }
 
