@@ -220,7 +220,7 @@ namespace Tests
         [Fact]
         public void PauseHidesTheBoardAndStopsTheTimerUntilResumed()
         {
-            InCommaCulture(() => Play());
+            Play();
             var timer = Find<Timer>();
 
             Do("click pause");
