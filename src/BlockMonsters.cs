@@ -8,17 +8,17 @@ public sealed class BlockMonsters : MonoBehaviour {
 	
 	public bool GooglePlay { get{ return true; } }
 
-	public Managers.ProfileManager ProfileManager { get; private set; }
+	public ProfileManager ProfileManager { get; private set; }
 	
 	public CoinsManager CoinsManager { get; private set; }
 	
-	public Managers.SceneManager SceneManager { get; private set; }
+	public SceneManager SceneManager { get; private set; }
 	
 	public CloudsManager CloudsManager { get; private set; }
 
 	public AdsManager AdsManager { get; private set; }
 
-	public Managers.StoreManager StoreManager { get; private set; }
+	public StoreManager StoreManager { get; private set; }
 
 	public AchievementManager AchievementManager { get; private set; }
 	
@@ -51,7 +51,7 @@ public sealed class BlockMonsters : MonoBehaviour {
 		ImmersiveMode.instance.EnableImmersiveMode();
 				
 		// Profile		
-		ProfileManager = new Managers.ProfileManager();
+		ProfileManager = new ProfileManager();
 		// Profile and coins are loaded before the store and ads start up.
 		ProfileManager.Load ();
 
@@ -62,7 +62,7 @@ public sealed class BlockMonsters : MonoBehaviour {
 		AdsManager = new AdsManager ();
 		AdsManager.Initialize();
 
-		StoreManager = new Managers.StoreManager(); 
+		StoreManager = new StoreManager(); 
 		StoreManager.Initialize();
 		StoreManager.Connect();
 		
@@ -81,9 +81,9 @@ public sealed class BlockMonsters : MonoBehaviour {
 	public void OnEnable() {
 		Debug.Log("[BlockMonsters] - OnEnable");
 
-		SceneManager = new Managers.SceneManager();
-		SceneManager.SetCurrentScene(Managers.SceneManager.Scene.Start);
-		SceneManager.ShowScene(Managers.SceneManager.Scene.MainMenu);
+		SceneManager = new SceneManager();
+		SceneManager.SetCurrentScene(SceneManager.Scene.Start);
+		SceneManager.ShowScene(SceneManager.Scene.MainMenu);
 		
 		AdsManager.CreateBanner();
 	}

@@ -6,7 +6,7 @@ public class Cloud : MonoBehaviour
 	public float pause;
 
 	private int _id;
-	private UnityEngine.Vector3 _position;
+	private Vector3 _position;
 
 	public void StartMoving()
 	{

@@ -103,7 +103,7 @@ namespace Common
 
 				if (data.Length != 4)
 				{
-					UnityEngine.Debug.LogWarning("[Result] - Deserialize - items not eq 4. Line: " + line);
+					Debug.LogWarning("[Result] - Deserialize - items not eq 4. Line: " + line);
 					return;
 				}
 
@@ -116,7 +116,7 @@ namespace Common
 				string[] time = data[3].Split(':');
 				if (time.Length != 3)
 				{
-					UnityEngine.Debug.LogWarning("[Result] - Deserialize - time not eq 3. Line: " + line);
+					Debug.LogWarning("[Result] - Deserialize - time not eq 3. Line: " + line);
 					return;
 				}
 

@@ -16,7 +16,7 @@ namespace Components
         public GameObject locked;
         public GameObject unlocked;
         public GameObject paid;
-        private Common.Level _level;
+        private Level _level;
 
         public void Start()
         {

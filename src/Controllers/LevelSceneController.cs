@@ -167,7 +167,7 @@ namespace Controllers
             }
 
 			//NumStars
-            _numStars = setup.board.GetComponentsInChildren<Components.Game.Star>().Length;
+            _numStars = setup.board.GetComponentsInChildren<Star>().Length;
         }
 
         private void CreateGameElement(Transform parent, string line)

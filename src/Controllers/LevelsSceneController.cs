@@ -79,7 +79,7 @@ namespace Controllers
 
 		private void AddCoinsButtonOnOnClick()
 		{
-			BlockMonsters.Instance.SceneManager.ShowScene(Managers.SceneManager.Scene.Store);
+			BlockMonsters.Instance.SceneManager.ShowScene(SceneManager.Scene.Store);
 		}
 
         private void UnlockLevelsPage4OnOnClick()
@@ -220,7 +220,7 @@ namespace Controllers
             }
 
             // Only inside the editor, the up arrow gives 10000 coins.
-            if (Input.GetKeyDown(KeyCode.UpArrow) && UnityEngine.Application.isEditor)
+            if (Input.GetKeyDown(KeyCode.UpArrow) && Application.isEditor)
             {
                 BlockMonsters.Instance.CoinsManager.AddCoins(10000);
             }

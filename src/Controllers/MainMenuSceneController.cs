@@ -30,54 +30,54 @@ namespace Controllers
 
 		public void OnEnable()
 		{
-			if (this.playButton != null)
+			if (playButton != null)
 			{
-				this.playButton.OnClick += this.OnPlayButtonClick;
+				playButton.OnClick += OnPlayButtonClick;
 			}
-			if (this.optionsButton != null)
+			if (optionsButton != null)
 			{
-				this.optionsButton.OnClick += this.OnOptionsButtonClick;
+				optionsButton.OnClick += OnOptionsButtonClick;
 			}
-			if (this.quitMessageBox != null)
+			if (quitMessageBox != null)
 			{
-				this.quitMessageBox.OnAcceptClick += this.OnQuitAcceptClick;
-				this.quitMessageBox.OnCancelClick += this.OnQuitCancelClick;
+				quitMessageBox.OnAcceptClick += OnQuitAcceptClick;
+				quitMessageBox.OnCancelClick += OnQuitCancelClick;
 			}
-			if (this.facebookButton != null)
+			if (facebookButton != null)
 			{
-				this.facebookButton.OnClick += this.OnFacebookClick;
+				facebookButton.OnClick += OnFacebookClick;
 			}
-			if (this.googleButton != null)
+			if (googleButton != null)
 			{
-				this.googleButton.OnClick += this.OnGoogleClick;
+				googleButton.OnClick += OnGoogleClick;
 			}
-			if (this.twitterButton != null)
+			if (twitterButton != null)
 			{
-				this.twitterButton.OnClick += this.OnTwitterClick;
+				twitterButton.OnClick += OnTwitterClick;
 			}
-			if (this.storeButton != null)
+			if (storeButton != null)
 			{
-				this.storeButton.OnClick += this.OnStoreButtonClick;
+				storeButton.OnClick += OnStoreButtonClick;
 			}
-			if (this.googleplayButton != null)
+			if (googleplayButton != null)
 			{
-				this.googleplayButton.OnClick += this.OnGooglePlayClick;
+				googleplayButton.OnClick += OnGooglePlayClick;
 			}
 			// Without Google Play the store and Play Games buttons are hidden and the options
 			// button is moved to x = 2.35; the y position is kept and z becomes 0.
 			if (!BlockMonsters.Instance.GooglePlay)
 			{
-				if (this.storeButton != null)
+				if (storeButton != null)
 				{
-					this.storeButton.gameObject.SetActive(false);
+					storeButton.gameObject.SetActive(false);
 				}
-				if (this.googleplayButton != null)
+				if (googleplayButton != null)
 				{
-					this.googleplayButton.gameObject.SetActive(false);
+					googleplayButton.gameObject.SetActive(false);
 				}
-				if (this.optionsButton != null)
+				if (optionsButton != null)
 				{
-					this.optionsButton.transform.position = new UnityEngine.Vector3((float)2.35, this.optionsButton.transform.position.y);
+					optionsButton.transform.position = new Vector3(2.35f, optionsButton.transform.position.y);
 				}
 			}
 			// The Play Games connection and the floating plus button exist only in the Google Play
@@ -85,11 +85,11 @@ namespace Controllers
 			if (BlockMonsters.Instance.GooglePlay)
 			{
 				BlockMonsters.Instance.AchievementManager.Connect();
-				this.plusButton = new AN_PlusButton("https://play.google.com/store/apps/details?id=com.example.game", AN_PlusBtnSize.SIZE_SMALL, AN_PlusBtnAnnotation.ANNOTATION_BUBBLE);
+				plusButton = new AN_PlusButton("https://play.google.com/store/apps/details?id=com.example.game", AN_PlusBtnSize.SIZE_SMALL, AN_PlusBtnAnnotation.ANNOTATION_BUBBLE);
 				// Placed in screen pixels, 200 from the right and 124 from the bottom; on a
 				// 1280x720 screen that is (1080, 596).
-				this.plusButton.SetPosition(UnityEngine.Screen.width - 200, UnityEngine.Screen.height - 124);
-				this.plusButton.ButtonClicked += this.PlusButtonClicked;
+				plusButton.SetPosition(Screen.width - 200, Screen.height - 124);
+				plusButton.ButtonClicked += PlusButtonClicked;
 			}
 			BlockMonsters.Instance.CloudsManager.MoveClouds();
 			BlockMonsters.Instance.AdsManager.ShowBanner();
@@ -113,8 +113,8 @@ namespace Controllers
 			BlockMonsters.Instance.ProfileManager.Save();
 			// The flag is saved before the check, so the achievement fires on whichever of the
 			// three social buttons is pressed last, in any order and across sessions.
-			this.CheckBuenaVistaSocialClubAchievement();
-			UnityEngine.Application.OpenURL("https://twitter.com/example_studio");
+			CheckBuenaVistaSocialClubAchievement();
+			Application.OpenURL("https://twitter.com/example_studio");
 		}
 
 		/// <summary>
@@ -132,26 +132,26 @@ namespace Controllers
 		{
 			BlockMonsters.Instance.ProfileManager.VisitGooglePlus = true;
 			BlockMonsters.Instance.ProfileManager.Save();
-			this.CheckBuenaVistaSocialClubAchievement();
-			UnityEngine.Application.OpenURL("https://plus.google.com/communities/000000000000000000000");
+			CheckBuenaVistaSocialClubAchievement();
+			Application.OpenURL("https://plus.google.com/communities/000000000000000000000");
 		}
 
 		private void OnFacebookClick()
 		{
 			BlockMonsters.Instance.ProfileManager.VisitFacebook = true;
 			BlockMonsters.Instance.ProfileManager.Save();
-			this.CheckBuenaVistaSocialClubAchievement();
-			UnityEngine.Application.OpenURL("https://www.facebook.com/example.game");
+			CheckBuenaVistaSocialClubAchievement();
+			Application.OpenURL("https://www.facebook.com/example.game");
 		}
 
 		private void OnStoreButtonClick()
 		{
 			// The plus button is a native overlay drawn above the Unity scene, so it is hidden and
 			// its handler cleared before leaving the menu.
-			if (this.plusButton != null)
+			if (plusButton != null)
 			{
-				this.plusButton.Hide();
-				this.plusButton.ButtonClicked = null;
+				plusButton.Hide();
+				plusButton.ButtonClicked = null;
 			}
 			BlockMonsters.Instance.SceneManager.ShowScene(SceneManager.Scene.Store);
 		}
@@ -162,43 +162,43 @@ namespace Controllers
 		/// </summary>
 		public void OnDisable()
 		{
-			if (this.playButton != null)
+			if (playButton != null)
 			{
-				this.playButton.OnClick -= this.OnPlayButtonClick;
+				playButton.OnClick -= OnPlayButtonClick;
 			}
-			if (this.optionsButton != null)
+			if (optionsButton != null)
 			{
-				this.optionsButton.OnClick -= this.OnOptionsButtonClick;
+				optionsButton.OnClick -= OnOptionsButtonClick;
 			}
-			if (this.storeButton != null)
+			if (storeButton != null)
 			{
-				this.storeButton.OnClick -= this.OnStoreButtonClick;
+				storeButton.OnClick -= OnStoreButtonClick;
 			}
-			if (this.quitMessageBox != null)
+			if (quitMessageBox != null)
 			{
-				this.quitMessageBox.OnAcceptClick -= this.OnQuitAcceptClick;
-				this.quitMessageBox.OnCancelClick -= this.OnQuitCancelClick;
+				quitMessageBox.OnAcceptClick -= OnQuitAcceptClick;
+				quitMessageBox.OnCancelClick -= OnQuitCancelClick;
 			}
-			if (this.facebookButton != null)
+			if (facebookButton != null)
 			{
-				this.facebookButton.OnClick -= this.OnFacebookClick;
+				facebookButton.OnClick -= OnFacebookClick;
 			}
-			if (this.googleButton != null)
+			if (googleButton != null)
 			{
-				this.googleButton.OnClick -= this.OnGoogleClick;
+				googleButton.OnClick -= OnGoogleClick;
 			}
-			if (this.twitterButton != null)
+			if (twitterButton != null)
 			{
-				this.twitterButton.OnClick -= this.OnTwitterClick;
+				twitterButton.OnClick -= OnTwitterClick;
 			}
-			if (this.googleplayButton != null)
+			if (googleplayButton != null)
 			{
-				this.googleplayButton.OnClick -= this.OnGooglePlayClick;
+				googleplayButton.OnClick -= OnGooglePlayClick;
 			}
-			if (this.plusButton != null)
+			if (plusButton != null)
 			{
-				this.plusButton.Hide();
-				this.plusButton.ButtonClicked = null;
+				plusButton.Hide();
+				plusButton.ButtonClicked = null;
 			}
 		}
 
@@ -207,45 +207,45 @@ namespace Controllers
 		/// </summary>
 		public void Update()
 		{
-			if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape) && this.quitMessageBox != null)
+			if (Input.GetKeyDown(KeyCode.Escape) && quitMessageBox != null)
 			{
-				if (this.quitMessageBox.IsHidden)
+				if (quitMessageBox.IsHidden)
 				{
-					this.quitMessageBox.Show();
+					quitMessageBox.Show();
 				}
 				else
 				{
-					this.OnQuitCancelClick();
+					OnQuitCancelClick();
 				}
 			}
 		}
 
 		private void OnQuitAcceptClick()
 		{
-			UnityEngine.Application.Quit();
+			Application.Quit();
 		}
 
 		private void OnQuitCancelClick()
 		{
-			this.quitMessageBox.Hide();
+			quitMessageBox.Hide();
 		}
 
 		private void OnOptionsButtonClick()
 		{
-			if (this.plusButton != null)
+			if (plusButton != null)
 			{
-				this.plusButton.Hide();
-				this.plusButton.ButtonClicked = null;
+				plusButton.Hide();
+				plusButton.ButtonClicked = null;
 			}
 			BlockMonsters.Instance.SceneManager.ShowScene(SceneManager.Scene.Options);
 		}
 
 		private void OnPlayButtonClick()
 		{
-			if (this.plusButton != null)
+			if (plusButton != null)
 			{
-				this.plusButton.Hide();
-				this.plusButton.ButtonClicked = null;
+				plusButton.Hide();
+				plusButton.ButtonClicked = null;
 			}
 			// A first-time profile goes to the tutorial before the level list.
 			if (BlockMonsters.Instance.ProfileManager.FirstTime)

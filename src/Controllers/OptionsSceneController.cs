@@ -24,35 +24,35 @@ namespace Controllers
 		public override void OnEnable()
 		{
 			base.OnEnable();
-			if (this.resetProfileButton != null)
+			if (resetProfileButton != null)
 			{
-				this.resetProfileButton.OnClick += this.OnResetProfileButtonClick;
+				resetProfileButton.OnClick += OnResetProfileButtonClick;
 			}
-			if (this.resetMessageBox != null)
+			if (resetMessageBox != null)
 			{
-				this.resetMessageBox.OnAcceptClick += this.OnResetProfileAcceptClick;
-				this.resetMessageBox.OnCancelClick += this.OnResetProfileCancelClick;
+				resetMessageBox.OnAcceptClick += OnResetProfileAcceptClick;
+				resetMessageBox.OnCancelClick += OnResetProfileCancelClick;
 			}
-			if (this.musicButton != null)
+			if (musicButton != null)
 			{
 				// IsOn is set before OnToggle is subscribed, so loading the saved state does not
 				// write the profile back.
-				this.musicButton.IsOn = BlockMonsters.Instance.ProfileManager.IsMusicOn;
-				this.musicButton.OnToggle += this.OnMusicButtonToggle;
+				musicButton.IsOn = BlockMonsters.Instance.ProfileManager.IsMusicOn;
+				musicButton.OnToggle += OnMusicButtonToggle;
 			}
-			if (this.soundButton != null)
+			if (soundButton != null)
 			{
-				this.soundButton.IsOn = BlockMonsters.Instance.ProfileManager.IsSoundOn;
-				this.soundButton.OnToggle += this.OnSoundButtonToggle;
+				soundButton.IsOn = BlockMonsters.Instance.ProfileManager.IsSoundOn;
+				soundButton.OnToggle += OnSoundButtonToggle;
 			}
-			if (this.tutorialButton != null)
+			if (tutorialButton != null)
 			{
-				this.tutorialButton.OnClick += this.OnTutorialButtonClick;
+				tutorialButton.OnClick += OnTutorialButtonClick;
 			}
-			if (this.restorePurchases != null)
+			if (restorePurchases != null)
 			{
 				// Restore purchases is always hidden here.
-				this.restorePurchases.gameObject.SetActive(false);
+				restorePurchases.gameObject.SetActive(false);
 			}
 		}
 
@@ -64,39 +64,39 @@ namespace Controllers
 		private void OnMusicButtonToggle(tk2dUIToggleButton button)
 		{
 			// The toggle writes the profile flag but does not call Save here.
-			BlockMonsters.Instance.ProfileManager.IsMusicOn = this.musicButton.IsOn;
-			SoundManager.MuteMusic(!this.musicButton.IsOn);
+			BlockMonsters.Instance.ProfileManager.IsMusicOn = musicButton.IsOn;
+			SoundManager.MuteMusic(!musicButton.IsOn);
 		}
 
 		private void OnSoundButtonToggle(tk2dUIToggleButton button)
 		{
 			BlockMonsters.Instance.ProfileManager.IsSoundOn = button.IsOn;
-			SoundManager.MuteSFX(!this.soundButton.IsOn);
+			SoundManager.MuteSFX(!soundButton.IsOn);
 		}
 
 		public override void OnDisable()
 		{
 			base.OnDisable();
-			if (this.resetProfileButton != null)
+			if (resetProfileButton != null)
 			{
-				this.resetProfileButton.OnClick -= this.OnResetProfileButtonClick;
+				resetProfileButton.OnClick -= OnResetProfileButtonClick;
 			}
-			if (this.resetMessageBox != null)
+			if (resetMessageBox != null)
 			{
-				this.resetMessageBox.OnAcceptClick -= this.OnResetProfileAcceptClick;
-				this.resetMessageBox.OnCancelClick -= this.OnResetProfileCancelClick;
+				resetMessageBox.OnAcceptClick -= OnResetProfileAcceptClick;
+				resetMessageBox.OnCancelClick -= OnResetProfileCancelClick;
 			}
-			if (this.musicButton != null)
+			if (musicButton != null)
 			{
-				this.musicButton.OnToggle -= this.OnMusicButtonToggle;
+				musicButton.OnToggle -= OnMusicButtonToggle;
 			}
-			if (this.soundButton != null)
+			if (soundButton != null)
 			{
-				this.soundButton.OnToggle -= this.OnSoundButtonToggle;
+				soundButton.OnToggle -= OnSoundButtonToggle;
 			}
-			if (this.tutorialButton != null)
+			if (tutorialButton != null)
 			{
-				this.tutorialButton.OnClick -= this.OnTutorialButtonClick;
+				tutorialButton.OnClick -= OnTutorialButtonClick;
 			}
 		}
 
@@ -104,18 +104,18 @@ namespace Controllers
 		{
 			if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape))
 			{
-				this.OnBackButtonClick();
+				OnBackButtonClick();
 			}
 		}
 
 		private void OnResetProfileButtonClick()
 		{
-			this.resetMessageBox.Show();
+			resetMessageBox.Show();
 		}
 
 		private void OnResetProfileCancelClick()
 		{
-			this.resetMessageBox.Hide();
+			resetMessageBox.Hide();
 		}
 
 		private void OnResetProfileAcceptClick()
@@ -124,7 +124,7 @@ namespace Controllers
 			// return.
 			BlockMonsters.Instance.CoinsManager.ResetCoins();
 			BlockMonsters.Instance.ProfileManager.Reset();
-			this.resetMessageBox.Hide();
+			resetMessageBox.Hide();
 		}
 	}
 }

@@ -19,47 +19,47 @@ namespace Controllers
 			public tk2dUIItem buyRemoveAds;
 		}
 
-		public StoreSceneController.Setup setup;
+		public Setup setup;
 
 		public override void OnEnable()
 		{
 			base.OnEnable();
-			if (this.setup.buyCoins10000 != null)
+			if (setup.buyCoins10000 != null)
 			{
-				this.setup.buyCoins10000.OnClick += this.OnBuy10000CoinsClick;
+				setup.buyCoins10000.OnClick += OnBuy10000CoinsClick;
 			}
-			if (this.setup.buyCoins50000 != null)
+			if (setup.buyCoins50000 != null)
 			{
-				this.setup.buyCoins50000.OnClick += this.OnBuy50000CoinsClick;
+				setup.buyCoins50000.OnClick += OnBuy50000CoinsClick;
 			}
-			if (this.setup.buyCoins100000 != null)
+			if (setup.buyCoins100000 != null)
 			{
-				this.setup.buyCoins100000.OnClick += this.OnBuy100000Click;
+				setup.buyCoins100000.OnClick += OnBuy100000Click;
 			}
-			if (this.setup.buyRemoveAds != null)
+			if (setup.buyRemoveAds != null)
 			{
-				this.setup.buyRemoveAds.OnClick += this.OnBuyRemoveAdsClick;
+				setup.buyRemoveAds.OnClick += OnBuyRemoveAdsClick;
 			}
 		}
 
 		public override void OnDisable()
 		{
 			base.OnDisable();
-			if (this.setup.buyCoins10000 != null)
+			if (setup.buyCoins10000 != null)
 			{
-				this.setup.buyCoins10000.OnClick -= this.OnBuy10000CoinsClick;
+				setup.buyCoins10000.OnClick -= OnBuy10000CoinsClick;
 			}
-			if (this.setup.buyCoins50000 != null)
+			if (setup.buyCoins50000 != null)
 			{
-				this.setup.buyCoins50000.OnClick -= this.OnBuy50000CoinsClick;
+				setup.buyCoins50000.OnClick -= OnBuy50000CoinsClick;
 			}
-			if (this.setup.buyCoins100000 != null)
+			if (setup.buyCoins100000 != null)
 			{
-				this.setup.buyCoins100000.OnClick -= this.OnBuy100000Click;
+				setup.buyCoins100000.OnClick -= OnBuy100000Click;
 			}
-			if (this.setup.buyRemoveAds != null)
+			if (setup.buyRemoveAds != null)
 			{
-				this.setup.buyRemoveAds.OnClick -= this.OnBuyRemoveAdsClick;
+				setup.buyRemoveAds.OnClick -= OnBuyRemoveAdsClick;
 			}
 		}
 
@@ -96,7 +96,7 @@ namespace Controllers
 		{
 			if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape))
 			{
-				this.OnBackButtonClick();
+				OnBackButtonClick();
 			}
 		}
 	}

@@ -31,7 +31,7 @@ namespace Controllers
 			public TimeLeft timeLeft;
 		}
 
-		public SumarySceneController.Setup setup;
+		public Setup setup;
 
 		private Common.Level.Result result;
 
@@ -44,25 +44,25 @@ namespace Controllers
 			base.OnEnable();
 			// The buttons start hidden and are shown by ShowButtons once the star animation has
 			// finished.
-			if (this.setup.resetButton != null)
+			if (setup.resetButton != null)
 			{
-				this.setup.resetButton.gameObject.SetActive(false);
-				this.setup.resetButton.OnClick += this.OnResetButtonClick;
+				setup.resetButton.gameObject.SetActive(false);
+				setup.resetButton.OnClick += OnResetButtonClick;
 			}
-			if (this.setup.levelsButton != null)
+			if (setup.levelsButton != null)
 			{
-				this.setup.levelsButton.gameObject.SetActive(false);
-				this.setup.levelsButton.OnClick += this.OnLevelsButtonClick;
+				setup.levelsButton.gameObject.SetActive(false);
+				setup.levelsButton.OnClick += OnLevelsButtonClick;
 			}
-			if (this.setup.nextButton != null)
+			if (setup.nextButton != null)
 			{
-				this.setup.nextButton.gameObject.SetActive(false);
-				this.setup.nextButton.OnClick += this.OnNextButtonClick;
+				setup.nextButton.gameObject.SetActive(false);
+				setup.nextButton.OnClick += OnNextButtonClick;
 			}
-			if (this.shareButton != null)
+			if (shareButton != null)
 			{
-				this.shareButton.gameObject.SetActive(false);
-				this.shareButton.OnClick += this.Share;
+				shareButton.gameObject.SetActive(false);
+				shareButton.OnClick += Share;
 			}
 			BlockMonsters.Instance.CloudsManager.MoveClouds();
 		}
@@ -76,21 +76,21 @@ namespace Controllers
 			Texture2D result;
 			try
 			{
-				RenderTexture renderTexture = new RenderTexture(UnityEngine.Screen.width, UnityEngine.Screen.height, 24);
-				Texture2D texture2D = new Texture2D(UnityEngine.Screen.width, UnityEngine.Screen.height, TextureFormat.RGB24, false);
+				RenderTexture renderTexture = new RenderTexture(Screen.width, Screen.height, 24);
+				Texture2D texture2D = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
 				Camera[] allCameras = Camera.allCameras;
 				for (int i = 0; i < allCameras.Length; i++)
 				{
-					UnityEngine.Camera camera = allCameras[i];
+					Camera camera = allCameras[i];
 					camera.targetTexture = renderTexture;
 					camera.Render();
 					camera.targetTexture = null;
 				}
 				RenderTexture.active = renderTexture;
-				texture2D.ReadPixels(new Rect((float)0, (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height), 0, 0);
+				texture2D.ReadPixels(new Rect((float)0, (float)0, (float)Screen.width, (float)Screen.height), 0, 0);
 				Camera.main.targetTexture = null;
 				RenderTexture.active = null;
-				UnityEngine.Object.Destroy(renderTexture);
+				Destroy(renderTexture);
 				result = texture2D;
 			}
 			catch (Exception)
@@ -102,7 +102,7 @@ namespace Controllers
 
 		public void Share()
 		{
-			this.StartCoroutine(this.PostScreenshot());
+			StartCoroutine(PostScreenshot());
 		}
 
 		private IEnumerator PostScreenshot()
@@ -110,8 +110,8 @@ namespace Controllers
 			// ReadPixels must wait until the frame has been drawn, otherwise it would capture an
 			// unfinished back buffer.
 			yield return new WaitForEndOfFrame();
-			int width = UnityEngine.Screen.width;
-			int height = UnityEngine.Screen.height;
+			int width = Screen.width;
+			int height = Screen.height;
 			Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
 			tex.ReadPixels(new Rect((float)0, (float)0, (float)width, (float)height), 0, 0);
 			tex.Apply();
@@ -120,7 +120,7 @@ namespace Controllers
 			// The achievement is granted once the share intent has been started, whether or not
 			// anything is actually posted.
 			BlockMonsters.Instance.AchievementManager.ShareMyLife();
-			UnityEngine.Object.Destroy(tex);
+			Destroy(tex);
 		}
 
 		private void OnNextButtonClick()
@@ -142,36 +142,36 @@ namespace Controllers
 		{
 			// The result has to be read before ShowTexts, because coins and stars are computed
 			// from it.
-			this.result = BlockMonsters.Instance.SceneManager.CurrentLevel.LastResult;
-			this.ShowTexts();
+			result = BlockMonsters.Instance.SceneManager.CurrentLevel.LastResult;
+			ShowTexts();
 		}
 
 		public override void OnDisable()
 		{
 			// With 0 stars there is no star handler to unsubscribe, because stars[-1] would be out
 			// of range; the buttons are unsubscribed all the same.
-			if (this.result.stars > 0 && this.result.stars <= this.setup.stars.Length)
+			if (result.stars > 0 && result.stars <= setup.stars.Length)
 			{
-				this.setup.stars[this.result.stars - 1].ShowComplete -= this.OnShowStarsComplete;
+				setup.stars[result.stars - 1].ShowComplete -= OnShowStarsComplete;
 			}
-			if (this.setup.resetButton != null)
+			if (setup.resetButton != null)
 			{
-				this.setup.resetButton.gameObject.SetActive(false);
-				this.setup.resetButton.OnClick -= this.OnResetButtonClick;
+				setup.resetButton.gameObject.SetActive(false);
+				setup.resetButton.OnClick -= OnResetButtonClick;
 			}
-			if (this.setup.levelsButton != null)
+			if (setup.levelsButton != null)
 			{
-				this.setup.levelsButton.gameObject.SetActive(false);
-				this.setup.levelsButton.OnClick -= this.OnLevelsButtonClick;
+				setup.levelsButton.gameObject.SetActive(false);
+				setup.levelsButton.OnClick -= OnLevelsButtonClick;
 			}
-			if (this.setup.nextButton != null)
+			if (setup.nextButton != null)
 			{
-				this.setup.nextButton.gameObject.SetActive(false);
-				this.setup.nextButton.OnClick -= this.OnNextButtonClick;
+				setup.nextButton.gameObject.SetActive(false);
+				setup.nextButton.OnClick -= OnNextButtonClick;
 			}
-			if (this.shareButton != null)
+			if (shareButton != null)
 			{
-				this.shareButton.OnClick -= this.Share;
+				shareButton.OnClick -= Share;
 			}
 		}
 
@@ -180,15 +180,15 @@ namespace Controllers
 			float delay = 0f;
 			// Only the last shown star triggers the finish handler; stars appear 0.5 s apart, so 3
 			// stars are shown at 0, 0.5 and 1.0 s. With 0 stars there is none to wait for.
-			if (this.result.stars <= 0)
+			if (result.stars <= 0)
 			{
-				this.OnShowStarsComplete();
+				OnShowStarsComplete();
 				return;
 			}
-			this.setup.stars[this.result.stars - 1].ShowComplete += this.OnShowStarsComplete;
-			for (int i = 0; i < this.result.stars; i++)
+			setup.stars[result.stars - 1].ShowComplete += OnShowStarsComplete;
+			for (int i = 0; i < result.stars; i++)
 			{
-				this.setup.stars[i].ShowStar(delay);
+				setup.stars[i].ShowStar(delay);
 				delay += 0.5f;
 			}
 		}
@@ -197,7 +197,7 @@ namespace Controllers
 		{
 			int levelNumber = BlockMonsters.Instance.SceneManager.CurrentLevel.Number;
 			// Coins are awarded here from the level number and the star count.
-			int coins = BlockMonsters.Instance.CoinsManager.SetCoinsForLevel(levelNumber, this.result.stars);
+			int coins = BlockMonsters.Instance.CoinsManager.SetCoinsForLevel(levelNumber, result.stars);
 			// Coins / 900 capped at 0.5 s; for example 300 coins gives 0.33 s and 900 or more
 			// gives 0.5. It only decides whether coins are counted up: with 0 coins the stars come
 			// straight after the points.
@@ -208,23 +208,23 @@ namespace Controllers
 			}
 			// ShowComplete is assigned, not added to, so running this again replaces the previous
 			// callback.
-			this.setup.coins.ShowComplete = new Action(this.ShowStars);
-			this.setup.points.duration = 0.217f;
-			this.setup.points.ShowComplete = delegate
+			setup.coins.ShowComplete = new Action(ShowStars);
+			setup.points.duration = 0.217f;
+			setup.points.ShowComplete = delegate
 			{
 				if (coinsDuration <= 0f)
 				{
-					this.ShowStars();
+					ShowStars();
 				}
 				else
 				{
 					SoundManager.PlaySFX("Coins", false, 0f, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
-					this.setup.coins.duration = 0.217f;
-					this.setup.coins.Show(0f, coins);
+					setup.coins.duration = 0.217f;
+					setup.coins.Show(0f, coins);
 				}
 			};
 			SoundManager.PlaySFX("Coins", false, 0f, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
-			this.setup.points.Show(0f, this.result.moves);
+			setup.points.Show(0f, result.moves);
 		}
 
 		private void OnShowStarsComplete()
@@ -234,8 +234,8 @@ namespace Controllers
 			BlockMonsters.Instance.SceneManager.UnlockNextLevel();
 			BlockMonsters.Instance.ProfileManager.Save();
 			BlockMonsters.Instance.CoinsManager.Save();
-			this.StartCoroutine(this.ShowAds());
-			this.StartCoroutine(this.ShowButtons());
+			StartCoroutine(ShowAds());
+			StartCoroutine(ShowButtons());
 		}
 
 		private IEnumerator ShowAds()
@@ -255,11 +255,11 @@ namespace Controllers
 		{
 			// Back is ignored until the buttons are visible, so the summary cannot be skipped
 			// mid-animation.
-			if (!this._buttonsVisible)
+			if (!_buttonsVisible)
 			{
 				return;
 			}
-			if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape))
+			if (Input.GetKeyDown(KeyCode.Escape))
 			{
 				BlockMonsters.Instance.SceneManager.ShowScene(SceneManager.Scene.Levels);
 			}
@@ -272,23 +272,23 @@ namespace Controllers
 			{
 				yield return new WaitForSeconds(1f);
 			}
-			if (this.setup.resetButton != null)
+			if (setup.resetButton != null)
 			{
-				this.setup.resetButton.gameObject.SetActive(true);
+				setup.resetButton.gameObject.SetActive(true);
 			}
-			if (this.setup.levelsButton != null)
+			if (setup.levelsButton != null)
 			{
-				this.setup.levelsButton.gameObject.SetActive(true);
+				setup.levelsButton.gameObject.SetActive(true);
 			}
-			if (this.setup.nextButton != null)
+			if (setup.nextButton != null)
 			{
-				this.setup.nextButton.gameObject.SetActive(true);
+				setup.nextButton.gameObject.SetActive(true);
 			}
-			if (this.shareButton != null)
+			if (shareButton != null)
 			{
-				this.shareButton.gameObject.SetActive(true);
+				shareButton.gameObject.SetActive(true);
 			}
-			this._buttonsVisible = true;
+			_buttonsVisible = true;
 			yield return null;
 		}
 	}
