@@ -79,11 +79,6 @@ namespace Common
 			public int stars;
 			public TimeSpan timeLeft;
 
-			public Result()
-			{
-
-			}
-
 			public string Serialize()
 			{
 				// Hours are not written. E.g. 120 points, 8 moves, 3 stars, 1:05.250 left gives

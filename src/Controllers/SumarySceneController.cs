@@ -73,31 +73,27 @@ namespace Controllers
 		/// </summary>
 		private Texture2D GetScreenshoot()
 		{
-			Texture2D result;
 			try
 			{
 				RenderTexture renderTexture = new RenderTexture(Screen.width, Screen.height, 24);
 				Texture2D texture2D = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
-				Camera[] allCameras = Camera.allCameras;
-				for (int i = 0; i < allCameras.Length; i++)
+				foreach (Camera camera in Camera.allCameras)
 				{
-					Camera camera = allCameras[i];
 					camera.targetTexture = renderTexture;
 					camera.Render();
 					camera.targetTexture = null;
 				}
 				RenderTexture.active = renderTexture;
-				texture2D.ReadPixels(new Rect((float)0, (float)0, (float)Screen.width, (float)Screen.height), 0, 0);
+				texture2D.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 				Camera.main.targetTexture = null;
 				RenderTexture.active = null;
 				Destroy(renderTexture);
-				result = texture2D;
+				return texture2D;
 			}
 			catch (Exception)
 			{
-				result = null;
+				return null;
 			}
-			return result;
 		}
 
 		public void Share()
@@ -113,7 +109,7 @@ namespace Controllers
 			int width = Screen.width;
 			int height = Screen.height;
 			Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
-			tex.ReadPixels(new Rect((float)0, (float)0, (float)width, (float)height), 0, 0);
+			tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
 			tex.Apply();
 			string shareText = "I just completed level " + BlockMonsters.Instance.SceneManager.CurrentLevel.Number + " in Pyk Pyk.";
 			AndroidSocialGate.StartShareIntent("Pyk Pyk", shareText, tex, string.Empty);
@@ -201,14 +197,14 @@ namespace Controllers
 			// Coins / 900 capped at 0.5 s; for example 300 coins gives 0.33 s and 900 or more
 			// gives 0.5. It only decides whether coins are counted up: with 0 coins the stars come
 			// straight after the points.
-			float coinsDuration = (float)coins / 900f;
+			float coinsDuration = coins / 900f;
 			if (coinsDuration > 0.5f)
 			{
 				coinsDuration = 0.5f;
 			}
 			// ShowComplete is assigned, not added to, so running this again replaces the previous
 			// callback.
-			setup.coins.ShowComplete = new Action(ShowStars);
+			setup.coins.ShowComplete = ShowStars;
 			setup.points.duration = 0.217f;
 			setup.points.ShowComplete = delegate
 			{
@@ -248,7 +244,6 @@ namespace Controllers
 			}
 			yield return new WaitForSeconds(0.25f);
 			BlockMonsters.Instance.AdsManager.ShowInterstitialAd();
-			yield break;
 		}
 
 		public void Update()

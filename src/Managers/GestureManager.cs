@@ -13,11 +13,6 @@ namespace Managers
         private Vector2 _beganMouseWorldPosition;
         private GameObject _lastHistGameObject;
 
-        public GestureManager()
-        {
-        }
-
-
         public void DetectGesture()
         {
             if (Application.platform == RuntimePlatform.Android)
@@ -236,10 +231,6 @@ namespace Managers
 
         public class SwipeGesture
         {
-            public SwipeGesture()
-            {
-            }
-
             public GameObject GameObject { get; set; }
 
             public Direction Direction { get; set; }

@@ -92,7 +92,7 @@ namespace Managers
                 {
                     // Row 13 is the top row, so the entry is one cell above it, at row 14.
                     spawnPosition = new Vector3(x * 0.6f, 14 * 0.6f, 0);
-                    var raycast = Physics2D.Raycast(_board.transform.position + spawnPosition, (Vector2)Vector2.up * -1, 2, 256);
+                    var raycast = Physics2D.Raycast(_board.transform.position + spawnPosition, Vector2.up * -1, 2, 256);
                     if (raycast.transform != null)
                     {
                         if (raycast.transform.CompareTag("Monster") || raycast.transform.CompareTag("Entity"))
@@ -132,7 +132,7 @@ namespace Managers
                 {
                     // 5.4 is column 9 (9 * 0.6), one cell right of the last column 8.
                     spawnPosition = new Vector3(5.4f, y * 0.6f, 0);
-                    var raycast = Physics2D.Raycast(_board.transform.position + spawnPosition, (Vector2)Vector2.right * -1, 2, 256);
+                    var raycast = Physics2D.Raycast(_board.transform.position + spawnPosition, Vector2.right * -1, 2, 256);
                     if (raycast.transform != null)
                     {
                         if (raycast.transform.CompareTag("Monster") || raycast.transform.CompareTag("Entity"))

@@ -13,11 +13,6 @@ namespace Managers
     {
         private const string Profile = "Profile";
 
-
-        public ProfileManager()
-        {
-        }
-
         public bool IsLoaded { get; private set; }
 
         public int Stars { get; private set; }
@@ -102,7 +97,7 @@ namespace Managers
 
                 for (var i = 1; i < decodedSplittedString.Length; i++)
                 {
-                    var level = new Common.Level(i) { };
+                    var level = new Common.Level(i);
                     level.Deserialize(decodedSplittedString[i]);
                     Levels.Add(level);
                     // Stars is rebuilt as the sum over the loaded levels.

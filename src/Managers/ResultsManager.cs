@@ -7,10 +7,6 @@ namespace Managers
     /// </summary>
     public class ResultsManager
     {
-        public ResultsManager()
-        {
-        }
-
         public int ThreeStarsMoves { get; set; }
         public int TwoStarsMoves { get; set; }
 

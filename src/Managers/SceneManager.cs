@@ -8,10 +8,6 @@ namespace Managers
     /// </summary>
     public sealed class SceneManager
     {
-        public SceneManager()
-        {
-        }
-
         public enum Scene
         {
             Start = 0,
@@ -113,8 +109,7 @@ namespace Managers
                 
                 // Number - 2 is the index of the level before this one.
                 var prevLevel = BlockMonsters.Instance.ProfileManager.Levels[level.Number - 2];
-                var isPrevPlayed = prevLevel.Stars > 0;
-                return isPrevPlayed;
+                return prevLevel.Stars > 0;
             }
             catch (Exception)
             {
