@@ -45,10 +45,10 @@ namespace Common
 					
 			IsLocked = isLocked;
 			
-			int str;
-			int.TryParse(data[1], out str);
+			int stars;
+			int.TryParse(data[1], out stars);
 			
-			Stars = str;
+			Stars = stars;
 
 			LastResult = new Result();
 			LastResult.Deserialize(data[2]);

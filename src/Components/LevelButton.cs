@@ -85,9 +85,9 @@ namespace Components
                 return;
             }
 
-            foreach (LevelStar a in stars)
+            foreach (LevelStar star in stars)
             {
-                a.ChangeStarState(LevelStarState.Locked);
+                star.ChangeStarState(LevelStarState.Locked);
             }
 
             unlocked.SetActive(false);
@@ -113,9 +113,9 @@ namespace Components
             locked.SetActive(false);
             unlocked.SetActive(true);
 
-            foreach (LevelStar a in stars)
+            foreach (LevelStar star in stars)
             {
-                a.ChangeStarState(LevelStarState.NotGained);
+                star.ChangeStarState(LevelStarState.NotGained);
             }
 
             // numStars must not exceed the number of stars, or indexing throws.

@@ -178,20 +178,20 @@ namespace Controllers
 		    var number = int.Parse(data[0]);
 		    // An unknown type number gives an empty name, and the prefab load and Instantiate then
 		    // depend on that result.
-		    var name = GetElementName(number);
+		    var element = GetElementName(number);
 			var position = new Vector2(float.Parse(data[1], CultureInfo.InvariantCulture), float.Parse(data[2], CultureInfo.InvariantCulture));
 
-		    var prefab = Resources.Load<GameObject>(name);
-            var gameObject = (GameObject)Instantiate(prefab);
-			gameObject.transform.parent = parent;
-			gameObject.transform.localPosition = new Vector3(position.x, position.y);
+		    var prefab = Resources.Load<GameObject>(element);
+            var instance = (GameObject)Instantiate(prefab);
+			instance.transform.parent = parent;
+			instance.transform.localPosition = new Vector3(position.x, position.y);
 		}
 
-        private void OnApplicationFocus(bool pauseStatus)
+        private void OnApplicationFocus(bool focusStatus)
         {
             // Unity calls this with true when the app gains focus and false when it loses it; the
             // pause only happens on true, and only during play.
-            if (pauseStatus && CurrentLevelState == LevelState.Play)
+            if (focusStatus && CurrentLevelState == LevelState.Play)
             {
                 OnPauseClick();
             }

@@ -182,9 +182,9 @@ namespace Controllers
         /// Unity passes true when the app gains focus, so the pause runs on gaining focus and not
         /// on losing it.
         /// </summary>
-        private void OnApplicationFocus(bool pauseStatus)
+        private void OnApplicationFocus(bool focusStatus)
         {
-            if (pauseStatus && CurrentLevelState == LevelState.Play)
+            if (focusStatus && CurrentLevelState == LevelState.Play)
             {
                 OnPauseClick();
             }
@@ -517,31 +517,31 @@ namespace Controllers
             Debug.Log("[LevelSceneController] - Monster is not moving");
             IsMonsterMoving = false;
 
-            var monsterRoot = monster.GetComponent<Monster>();
+            var currentMonster = monster.GetComponent<Monster>();
 
             if (setup.shakeEffect != null)
             {
-                setup.shakeEffect.Shake(monsterRoot.direction);
+                setup.shakeEffect.Shake(currentMonster.direction);
             }
 
-            if(monsterRoot.direction == Direction.Up) 
+            if(currentMonster.direction == Direction.Up) 
             {
                 // The fog sits on the side the monster struck; the 0.3 offsets center it on the
                 // other axis.
                 _fogInstance.transform.position = monster.transform.position + new Vector3(0.3f, 0.65f);
             }
 
-            if (monsterRoot.direction == Direction.Down)
+            if (currentMonster.direction == Direction.Down)
             {
                 _fogInstance.transform.position = monster.transform.position + new Vector3(0.3f, -0.05f);
             }
 
-            if (monsterRoot.direction == Direction.Right)
+            if (currentMonster.direction == Direction.Right)
             {
                 _fogInstance.transform.position = monster.transform.position + new Vector3(0.65f, 0.3f);
             }
 
-            if (monsterRoot.direction == Direction.Left)
+            if (currentMonster.direction == Direction.Left)
             {
                 _fogInstance.transform.position = monster.transform.position + new Vector3(-0.05f, 0.3f);
             }

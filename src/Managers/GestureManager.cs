@@ -11,7 +11,7 @@ namespace Managers
     {
         private Vector2 _beganMouseScreenPosition;
         private Vector2 _beganMouseWorldPosition;
-        private GameObject _lastHistGameObject;
+        private GameObject _lastHitGameObject;
 
         public void DetectGesture()
         {
@@ -33,7 +33,7 @@ namespace Managers
                 if (t.phase == TouchPhase.Began)
                 {
                     // Cleared on every press so a release without a valid hit fires no swipe.
-                    _lastHistGameObject = null;
+                    _lastHitGameObject = null;
 
                     _beganMouseScreenPosition = new Vector2(t.position.x, t.position.y);
                     _beganMouseWorldPosition = (Vector2)Camera.main.ScreenToWorldPoint(_beganMouseScreenPosition);
@@ -45,7 +45,7 @@ namespace Managers
                     // wins at once, otherwise the last Entity seen is used.
                     if (hits != null && hits.Length == 1 && (hits[0].transform.CompareTag("Board") || hits[0].transform.CompareTag("Entity")))
                     {
-                        _lastHistGameObject = hits[0].transform.gameObject;
+                        _lastHitGameObject = hits[0].transform.gameObject;
                     }
                     else if (hits != null && hits.Length > 0)
                     {
@@ -53,11 +53,11 @@ namespace Managers
                         {
                             if (hit.transform.CompareTag("Entity"))
                             {
-                                _lastHistGameObject = hit.transform.gameObject;
+                                _lastHitGameObject = hit.transform.gameObject;
                             }
                             else if (hit.transform.CompareTag("Monster"))
                             {
-                                _lastHistGameObject = hit.transform.gameObject;
+                                _lastHitGameObject = hit.transform.gameObject;
                                 break;
                             }
                         }
@@ -65,7 +65,7 @@ namespace Managers
                 }
                 else if (t.phase == TouchPhase.Ended)
                 {
-                    if (_lastHistGameObject == null)
+                    if (_lastHitGameObject == null)
                     {
                         return;
                     }
@@ -108,12 +108,12 @@ namespace Managers
                     // MonsterManager.Spawn uses to pick the row or column.
                     var gesture = new SwipeGesture
                     {
-                        GameObject = _lastHistGameObject,
+                        GameObject = _lastHitGameObject,
                         Direction = dir,
                         Position = _beganMouseWorldPosition,
                     };
 
-                    _lastHistGameObject = null;
+                    _lastHitGameObject = null;
                     CallOnSwipeGesture(gesture);
                 }
 
@@ -124,7 +124,7 @@ namespace Managers
         {
             if (Input.GetMouseButtonDown(0))
             {
-                _lastHistGameObject = null;
+                _lastHitGameObject = null;
 
                 _beganMouseScreenPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
                 _beganMouseWorldPosition = (Vector2)Camera.main.ScreenToWorldPoint(_beganMouseScreenPosition);
@@ -132,7 +132,7 @@ namespace Managers
                 var hits = Physics2D.RaycastAll(_beganMouseWorldPosition, Vector2.zero);
                 if (hits != null && hits.Length == 1 && (hits[0].transform.CompareTag("Board") || hits[0].transform.CompareTag("Entity")))
                 {
-                    _lastHistGameObject = hits[0].transform.gameObject;
+                    _lastHitGameObject = hits[0].transform.gameObject;
                 }
                 else if (hits != null && hits.Length > 0)
                 {
@@ -140,11 +140,11 @@ namespace Managers
                     {
                         if (hit.transform.CompareTag("Entity"))
                         {
-                            _lastHistGameObject = hit.transform.gameObject;
+                            _lastHitGameObject = hit.transform.gameObject;
                         }
                         else if (hit.transform.CompareTag("Monster"))
                         {
-                            _lastHistGameObject = hit.transform.gameObject;
+                            _lastHitGameObject = hit.transform.gameObject;
                             break;
                         }
                     }
@@ -153,7 +153,7 @@ namespace Managers
 
             if (Input.GetMouseButtonUp(0))
             {
-                if (_lastHistGameObject == null)
+                if (_lastHitGameObject == null)
                 {
                     return;
                 }
@@ -205,13 +205,13 @@ namespace Managers
 
                 var gesture = new SwipeGesture
                 {
-                    GameObject = _lastHistGameObject,
+                    GameObject = _lastHitGameObject,
 
                     Direction = dir,
                     Position = _beganMouseWorldPosition,
                 };
 
-                _lastHistGameObject = null;
+                _lastHitGameObject = null;
                 CallOnSwipeGesture(gesture);
             }
         }

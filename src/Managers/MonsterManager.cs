@@ -75,9 +75,9 @@ namespace Managers
                     {
                         if (raycast.transform.CompareTag("Monster") || raycast.transform.CompareTag("Entity"))
                         {
-                            var tmpY = (int)Mathf.Round(raycast.transform.localPosition.y / 0.6f);
+                            var hitRow = (int)Mathf.Round(raycast.transform.localPosition.y / 0.6f);
                             // The entry cell is taken, so nothing spawns.
-                            if (tmpY == 0)
+                            if (hitRow == 0)
                             {
                                 return;
                             }
@@ -97,8 +97,8 @@ namespace Managers
                     {
                         if (raycast.transform.CompareTag("Monster") || raycast.transform.CompareTag("Entity"))
                         {
-                            var tmpY = (int)Mathf.Round(raycast.transform.localPosition.y / 0.6f);
-                            if (tmpY == 13)
+                            var hitRow = (int)Mathf.Round(raycast.transform.localPosition.y / 0.6f);
+                            if (hitRow == 13)
                             {
                                 return;
                             }
@@ -117,8 +117,8 @@ namespace Managers
                     {
                         if (raycast.transform.CompareTag("Monster") || raycast.transform.CompareTag("Entity"))
                         {
-                            var tmpX = (int)Mathf.Round(raycast.transform.localPosition.x / 0.6f);
-                            if (tmpX == 0)
+                            var hitColumn = (int)Mathf.Round(raycast.transform.localPosition.x / 0.6f);
+                            if (hitColumn == 0)
                             {
                                 return;
                             }
@@ -137,8 +137,8 @@ namespace Managers
                     {
                         if (raycast.transform.CompareTag("Monster") || raycast.transform.CompareTag("Entity"))
                         {
-                            var tmpX = (int)Mathf.Round(raycast.transform.localPosition.x / 0.6f);
-                            if (tmpX == 8)
+                            var hitColumn = (int)Mathf.Round(raycast.transform.localPosition.x / 0.6f);
+                            if (hitColumn == 8)
                             {
                                 return;
                             }

@@ -42,11 +42,11 @@ namespace Components.Levels
                     var levelObject = (GameObject) Instantiate(levelPrefab);
                     levelObject.transform.parent = gameObject.transform;
                     levelObject.transform.localPosition = new Vector3(localX, -localY, 1.0f);
-                    var level = levelObject.GetComponent<LevelButton>();
+                    var levelButton = levelObject.GetComponent<LevelButton>();
 
                     // levelNumber is set after Instantiate, which works only because LevelButton
                     // reads it in Start, and Start runs later.
-                    level.levelNumber = levelNumber++;
+                    levelButton.levelNumber = levelNumber++;
 
                     localX += levelSize.x + offset.x;
                 }
@@ -58,9 +58,9 @@ namespace Components.Levels
         {
             LevelButton[] levelButtons = GetComponentsInChildren<LevelButton>();
 
-            foreach (LevelButton l in levelButtons)
+            foreach (LevelButton levelButton in levelButtons)
             {
-                l.Paid();
+                levelButton.Paid();
             }
         }
     }

@@ -86,32 +86,32 @@ namespace Components.Levels
                 // x divided by -5 is the fractional page, e.g. x -7 gives 1.4. A leftward finger
                 // drag rounds it up and a rightward drag rounds it down. With no direction, no
                 // snap happens.
-                var i = transform.position.x/-5;
+                var targetPage = transform.position.x/-5;
 
                 switch (_direction)
                 {
                     case ScrollDirection.Right:
-                        i = (int) Math.Ceiling(i);
+                        targetPage = (int) Math.Ceiling(targetPage);
                         break;
                     case ScrollDirection.Left:
-                        i = (int) Math.Floor(i);
+                        targetPage = (int) Math.Floor(targetPage);
                         break;
                     default:
                         return;
                 }
 
                 // The snap target is clamped to pages 0 and maxPage.
-                if (i < 0)
+                if (targetPage < 0)
                 {
-                    i = 0;
+                    targetPage = 0;
                 }
 
-                if (i > maxPage)
+                if (targetPage > maxPage)
                 {
-                    i = maxPage;
+                    targetPage = maxPage;
                 }
 
-                MoveToPage((int) i);
+                MoveToPage((int) targetPage);
             }
         }
 
