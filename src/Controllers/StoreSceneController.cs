@@ -1,4 +1,5 @@
 using System;
+using Managers;
 
 namespace Controllers
 {
@@ -74,22 +75,22 @@ namespace Controllers
 		private void OnBuyRemoveAdsClick()
 		{
 			// These id strings have to match the products set up in the store.
-			BlockMonsters.Instance.StoreManager.Purcharse("removeads");
+			BlockMonsters.Instance.StoreManager.Purcharse(StoreManager.SKU.RemoveAds);
 		}
 
 		private void OnBuy100000Click()
 		{
-			BlockMonsters.Instance.StoreManager.Purcharse("coins100000");
+			BlockMonsters.Instance.StoreManager.Purcharse(StoreManager.SKU.Coins100000);
 		}
 
 		private void OnBuy50000CoinsClick()
 		{
-			BlockMonsters.Instance.StoreManager.Purcharse("coins50000");
+			BlockMonsters.Instance.StoreManager.Purcharse(StoreManager.SKU.Coins50000);
 		}
 
 		private void OnBuy10000CoinsClick()
 		{
-			BlockMonsters.Instance.StoreManager.Purcharse("coins10000");
+			BlockMonsters.Instance.StoreManager.Purcharse(StoreManager.SKU.Coins10000);
 		}
 
 		public void Update()

@@ -148,7 +148,7 @@ namespace Managers
             Levels = new List<Common.Level>();
 
             // Creates 100 levels and unlocks only level 1.
-            for (var i = 1; i <= 100; i++)
+            for (var i = 1; i <= Constants.NumLevels; i++)
             {
                 var level = new Common.Level(i) { IsLocked = i != 1 };
                 Levels.Add(level);
